@@ -1,0 +1,5 @@
+[System.Serializable]
+public class Cloth {
+    public float Durability;
+    public ClothesStats Stats;
+}

@@ -1,0 +1,5 @@
+[System.Serializable]
+public class CraftingIngredient {
+    public ItemType type;
+    public int count;
+}

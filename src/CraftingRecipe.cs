@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class CraftingRecipe : ScriptableObject {
+    public ItemType result;
+    public CraftingIngredient[] ingredients;
+}

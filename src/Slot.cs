@@ -1,0 +1,3 @@
+public enum Slot {
+    head, body, hand, lags, steps, bag
+}

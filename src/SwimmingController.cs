@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class SwimmingController : MonoBehaviour {
+    public float waterLevel;
+    public bool inWater;
+
+    void Update () {
+        inWater = transform.position.y < waterLevel;
+    }
+}
