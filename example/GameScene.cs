@@ -67,6 +67,7 @@ public static class GameScene {
 
     public static GameController Build () {
         PlayerLoop.Clear ();
+        SceneManager.loading = null;
         shown = new List<GameObject> ();
         recipes = new Dictionary<string, CraftingRecipe> ();
 

@@ -7,9 +7,9 @@ public class Creator : MonoBehaviour {
     // How far in front of the player a building goes.
     public float distance = 2;
 
-    // Every build mode sets the object on the ground, the only ground there is here.
+    // Readies go for placing in buildMode. Every mode places on the ground, the only ground there
+    // is here, and there is no preview to show: nothing to ready.
     public void UpdateObj2 (GameObject go, int buildMode) {
-        obj = go;
     }
 
     // The place button: sets obj on the ground in front of the player and uses up its item.

@@ -10,13 +10,18 @@ using Xunit;
 
 // One test a job of the game, each started where a button, a trigger or a frame starts it, then the
 // rules that the jobs rest on.
-public class JobTests {
+public class JobTests : IDisposable {
     GameController game;
+    string saveFolder = Path.Combine (Path.GetTempPath (), "game-test-" + Guid.NewGuid ());
 
     public JobTests () {
-        Environment.SetEnvironmentVariable ("PERSISTENT_DATA_PATH", Path.Combine (Path.GetTempPath (), "game-test-" + Guid.NewGuid ()));
+        Environment.SetEnvironmentVariable ("PERSISTENT_DATA_PATH", saveFolder);
         Time.timeScale = 1;
         game = Start ();
+    }
+
+    public void Dispose () {
+        Directory.Delete (saveFolder, true);
     }
 
     static GameController Start () {
@@ -60,8 +65,10 @@ public class JobTests {
         game.Day = 3;
         game.daynight.stime = 200;
         game.playerData.maxEnergyCurrent = 70;
+        game.playerData.energyCurrent = 80;
         game.playerData.fulnessCurrent = 60;
         game.weaponController.weapons[1].Durability = 40;
+        game.weaponController.weapons[1].isEnchanted = true;
         game.clothController.clothes[ItemType.Hat].Durability = 7;
         game.SaveAllItems ();
         game = Start ();
@@ -73,7 +80,9 @@ public class JobTests {
         Assert.Equal (200, game.daynight.stime, 0);
         Assert.Equal (70, game.playerData.maxEnergyCurrent, 0);
         Assert.Equal (60, game.playerData.fulnessCurrent, 0);
+        Assert.Equal (80, game.playerData.energyCurrent);
         Assert.Equal (40, game.weaponController.weapons[1].Durability);
+        Assert.True (game.weaponController.weapons[1].isEnchanted);
         Assert.Equal (7, game.clothController.clothes[ItemType.Hat].Durability);
         Assert.True (File.Exists (Path.Combine (Application.persistentDataPath, "fogOfWar")));
         Assert.Equal (game.fog.size, game.fog.mask.width);
@@ -85,6 +94,7 @@ public class JobTests {
         game.Wear (ItemType.Jacket);
         game.playerData.healthCurrent = 60;
         game.pltr.position = new Vector3 (5.7f, 1, -3.2f);
+        game.pltr.rotation = Quaternion.Euler (0, 90.7f, 0);
         game.SaveAllItems ();
         Assert.Equal (50, PlayerPrefs.GetInt ("Health"));
         game = Start ();
@@ -92,6 +102,7 @@ public class JobTests {
         Assert.Equal (60, game.playerData.healthCurrent, 0);
         Vector3 position = GameObject.Find ("FPSController").transform.position;
         Assert.Equal (new[] { 5f, 3, -3 }, new[] { position.x, position.y, position.z });
+        Assert.Equal (90, game.pltr.rotation.eulerAngles.y);
     }
 
     [Fact]
