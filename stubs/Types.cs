@@ -314,16 +314,14 @@ namespace UnityEngine {
     public class Canvas : Behaviour {
     }
 
+    // The stand-in has no sound: Play and Stop do nothing.
     public class AudioSource : Behaviour {
         public float volume = 1;
-        public bool isPlaying;
 
         public void Play () {
-            isPlaying = true;
         }
 
         public void Stop () {
-            isPlaying = false;
         }
     }
 }
