@@ -814,8 +814,8 @@ public class GameController : MonoBehaviour
         SwitchIntro (false);
         PlayerPrefs.SetInt ("tutor_", 1);
     }
-    private float cccrt;
-    private bool cccrtb;
+    private float reloadTimer;
+    private bool reloadPending;
     public void LoadMenu () {
 
         PlayerPrefs.SetInt ("money", playerController.money);
@@ -867,7 +867,7 @@ public class GameController : MonoBehaviour
         PlayerPrefs.SetString ("tutor", "true");
 		PlayerPrefs.SetInt ("t", 1);
 		// Starts the timed reload in Update, which uses unscaled time so it works while paused.
-		cccrtb = true;
+		reloadPending = true;
     }
     private void ClearItem (ItemType it) {
         PlayerPrefs.DeleteKey ("item" + ((int)it).ToString ());
@@ -1001,13 +1001,13 @@ public class GameController : MonoBehaviour
 
     private void Update() {
         
-        if (cccrtb) {
-            cccrt += Time.unscaledDeltaTime;
+        if (reloadPending) {
+            reloadTimer += Time.unscaledDeltaTime;
             // The game scene reloads after 0.7 s of real time.
-            if (cccrt > 0.7f) {
+            if (reloadTimer > 0.7f) {
                 SceneManager.LoadScene ("game");
                 Time.timeScale = 1;
-                cccrtb = false;
+                reloadPending = false;
             }
         }
         if (waterLootTimer > 0) {
