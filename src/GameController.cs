@@ -318,9 +318,9 @@ public class GameController : MonoBehaviour
         playerData.energyCurrent += x;
     }
     public void Cook () {
-		bool start = InventoryBackpack.Instance.itemsDictionary.ContainsKey (ItemType.Meat);
+		bool hasMeat = InventoryBackpack.Instance.itemsDictionary.ContainsKey (ItemType.Meat);
         // Needs a Meat entry and canCook. One meat becomes one fried meat.
-        if (start && canCook) {
+        if (hasMeat && canCook) {
             LootTheItem (ItemType.FriedMeat, 1, false);
             ConsumeItem (ItemType.Meat);
             weaponController.CloseInventory();
@@ -435,7 +435,7 @@ public class GameController : MonoBehaviour
         onEnd();
     }
     public void LootTheItem () {
-        bool error = true;
+        bool hadRoom = true;
         // Destroyed colliders stay in the list as null entries, so only live ones are counted and
         // picked.
         if (lootsInRange.Count (l => l != null) > 0) {
@@ -462,7 +462,7 @@ public class GameController : MonoBehaviour
                                 // When the backpack is full and the resource is new, it is skipped
                                 // and the full-inventory message is flagged.
                                 if (playerData.InventorySize == playerData.InventoryMaxSize && !InventoryBackpack.Instance.itemsDictionary.ContainsKey (craftingIngredient.type)) {
-                                    error = false;
+                                    hadRoom = false;
                                     i++;
                                     j++;
                                     continue;
@@ -482,10 +482,10 @@ public class GameController : MonoBehaviour
                             }
                         }
                         SetPause (false);
-                        if (error && !item.IsWater) {
+                        if (hadRoom && !item.IsWater) {
                             btnLoot.SetActive (false);
                         }
-                        if (!error) {
+                        if (!hadRoom) {
                             LootJournal.Instance.AddText ("Inventory is full");
                         }
                         
