@@ -335,11 +335,9 @@ public class GameController : MonoBehaviour
         // Ingredients are taken only if the result fit in the backpack, so a failed craft keeps
         // them.
         if (canloot) {
-            {
-                foreach (CraftingIngredient ci in craftingRecipe.ingredients) {
-                    for (int i = 0; i < ci.count; i++) {
-                        ConsumeItem (ci.type);
-                    }
+            foreach (CraftingIngredient ci in craftingRecipe.ingredients) {
+                for (int i = 0; i < ci.count; i++) {
+                    ConsumeItem (ci.type);
                 }
             }
         }
