@@ -192,7 +192,7 @@ public static class GameScene {
         game.btnCreatorCancel = Ui ("btnCreatorCancel", true);
         game.Slider = Ui ("Slider", true);
         foreach (GameObject hidden in new[] { game.btnCreator, game.btnCreatorCancel, game.Slider }) {
-            hidden.transform.localScale = new Vector3 (0, 0, 0);
+            hidden.transform.localScale = Vector3.zero;
         }
         game.scoreText = Add<Text> ("scoreText");
         game.scoreMarketText = Add<Text> ("scoreMarketText");

@@ -31,8 +31,8 @@ public class Creator : MonoBehaviour {
 
     void HideButtons () {
         GameController gameController = GameController.Instance;
-        gameController.btnCreator.transform.localScale = new Vector3 (0, 0, 0);
-        gameController.btnCreatorCancel.transform.localScale = new Vector3 (0, 0, 0);
-        gameController.Slider.transform.localScale = new Vector3 (0, 0, 0);
+        gameController.btnCreator.transform.localScale = Vector3.zero;
+        gameController.btnCreatorCancel.transform.localScale = Vector3.zero;
+        gameController.Slider.transform.localScale = Vector3.zero;
     }
 }

@@ -192,7 +192,7 @@ public class GameController : MonoBehaviour
 			// by 2 units, so it does not spawn inside the ground.
 			Vector3 position = new Vector3(PlayerPrefs.GetInt ("PPX"), PlayerPrefs.GetInt ("PPY")+1, PlayerPrefs.GetInt ("PPZ"));
 			Vector3 rotation = new Vector3(PlayerPrefs.GetInt ("PRX"), PlayerPrefs.GetInt ("PRY"), PlayerPrefs.GetInt ("PRZ"));
-			GameObject.Find ("FPSController").transform.position = position+new Vector3(0,1,0);
+			GameObject.Find ("FPSController").transform.position = position+Vector3.up;
 			GameObject.Find ("FPSController").transform.rotation = Quaternion.Euler(rotation);
 		}
         // The capacity is reset to 20 here, after the items are loaded. Worn bags then add their
@@ -362,9 +362,9 @@ public class GameController : MonoBehaviour
             go.transform.position = new Vector3 (0, -1000, 0);
             if (type >= 0) {
 				creator.obj = go;
-				btnCreator.transform.localScale = new Vector3(1,1,1);
-				btnCreatorCancel.transform.localScale = new Vector3(1,1,1);
-				Slider.transform.localScale = new Vector3(1,1,1);
+				btnCreator.transform.localScale = Vector3.one;
+				btnCreatorCancel.transform.localScale = Vector3.one;
+				Slider.transform.localScale = Vector3.one;
 				creator.objtype = it;
             }
         } else {
@@ -379,7 +379,7 @@ public class GameController : MonoBehaviour
     public void CreateItem (ItemType type) {
         ItemStats itemStats = ItemsSetup.Instance.itemsDictionary [type];
         if (Physics.Raycast (playerController.transform.position, Vector3.down, out hitInfo)) {
-            CreateObject (itemStats.type, itemStats.prefab, itemStats.prefab.transform.rotation, new Vector3 (0, 0, 0), true, 1);
+            CreateObject (itemStats.type, itemStats.prefab, itemStats.prefab.transform.rotation, Vector3.zero, true, 1);
         }
     }
 	public GameObject deathParticlePrefab;

@@ -19,6 +19,18 @@ namespace UnityEngine {
             this.z = z;
         }
 
+        public static Vector3 zero {
+            get { return new Vector3 (0, 0, 0); }
+        }
+
+        public static Vector3 one {
+            get { return new Vector3 (1, 1, 1); }
+        }
+
+        public static Vector3 up {
+            get { return new Vector3 (0, 1, 0); }
+        }
+
         public static Vector3 down {
             get { return new Vector3 (0, -1, 0); }
         }
@@ -277,7 +289,7 @@ namespace UnityEngine {
     public class Transform : Component {
         public Vector3 position;
         public Quaternion rotation;
-        public Vector3 localScale = new Vector3 (1, 1, 1);
+        public Vector3 localScale = Vector3.one;
         List<Transform> children = new List<Transform> ();
 
         public Vector3 forward {
