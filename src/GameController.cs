@@ -319,10 +319,13 @@ public class GameController : MonoBehaviour
     }
     public void Cook () {
 		bool hasMeat = InventoryBackpack.Instance.itemsDictionary.ContainsKey (ItemType.Meat);
-        // Needs a Meat entry and canCook. One meat becomes one fried meat.
+        // Needs a Meat entry and canCook. One meat becomes one fried meat; the meat is taken only
+        // if the fried meat fit in the backpack.
         if (hasMeat && canCook) {
             LootTheItem (ItemType.FriedMeat, 1, false);
-            ConsumeItem (ItemType.Meat);
+            if (canloot) {
+                ConsumeItem (ItemType.Meat);
+            }
             weaponController.CloseInventory();
 			soundFry.Play ();
         }
@@ -385,7 +388,7 @@ public class GameController : MonoBehaviour
 	public GameObject deathParticlePrefab;
 	public GameObject deathArrowPrefab;
 	public void ProcessLoot(Collider other, bool isEnter){
-        btnLoot.SetActive (isEnter);
+        btnLoot.SetActive (isEnter || lootsInRange.Any (l => l != null && l != other));
 		if (isEnter) {
 
             if (!lootsInRange.Contains (other)) {
@@ -479,7 +482,9 @@ public class GameController : MonoBehaviour
                                 j++;
                             }
                         }
-                        SetPause (false);
+                        if (playerData.gameState == GameState.Pause) {
+                            SetPause (false);
+                        }
                         if (hadRoom && !item.IsWater) {
                             btnLoot.SetActive (false);
                         }

@@ -226,6 +226,10 @@ public class JobTests : IDisposable {
     [Fact]
     public void CookingTurnsOneMeatIntoFriedMeat () {
         game.LootTheItem (ItemType.Meat, 2);
+        game.playerData.InventoryMaxSize = 2;
+        game.Cook ();
+        Assert.Equal (2, Held (ItemType.Meat));
+        game.playerData.InventoryMaxSize = 20;
         game.Cook ();
         Assert.Equal (1, Held (ItemType.Meat));
         Assert.Equal (1, Held (ItemType.FriedMeat));
